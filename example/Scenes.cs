@@ -23,8 +23,7 @@ public static class Scenes
         MainCamera();
         GameObject effect = Effect();
         GameObject bullet = Projectile<BulletBehavior>("Bullet", "_particleEffectPrefab", effect);
-        GameObject flame = Projectile<FlameBehaviour>("Flame", "_rocketParticleEffectPrefab", effect);
-        Host.Set(flame.GetComponent<FlameBehaviour>(), "_impulseSource", flame.AddComponent<CinemachineImpulseSource>());
+        GameObject flame = Flame(effect);
         GameObject object1 = Pickup("_object1");
         GameObject object2 = Pickup("_object2");
         GameObject barrel = Barrel(Host.Prefab("Barrel"), effect);
@@ -42,9 +41,7 @@ public static class Scenes
 
         Enemy(new Vector2(-8, 5), object1, object2);
         Enemy(new Vector2(-8, -5), object1, object2);
-        GameObject type2 = Make("EnemyType2", new Vector2(-4, -7), "Enemy", EnemyLayer);
-        Box(type2, new Vector2(1, 1), false);
-        type2.AddComponent<EnemyHealth_Type2>();
+        Type2(new Vector2(-4, -7));
         Barrel(Make("Barrel", new Vector2(-2.5f, -7)), effect);
         Add<ExplosionSpawner>(Make("BarrelSpawner", Vector2.zero),
             ("objectToSpawn", barrel),
@@ -98,25 +95,13 @@ public static class Scenes
             ("objectToActivate", exit),
             ("enemyCountText", Make("EnemyCountText", Vector2.zero).AddComponent<TMP_Text>()));
 
-        Add<UIManager>(Make("UI", Vector2.zero),
-            ("characterHealthFillImage", Make("HealthBar", Vector2.zero).AddComponent<Image>()),
-            ("characterPointsFillImage", Make("PointsBar", Vector2.zero).AddComponent<Image>()));
+        Hud();
     }
 
     public static void Space()
     {
         MainCamera();
-        GameObject bullet = Projectile<BulletBehavior>("Bullet", "_particleEffectPrefab", Effect());
-
-        GameObject ship = Make("Ship", new Vector2(0, -7), "Space_Ship");
-        ship.AddComponent<SpriteRenderer>();
-        Box(ship, new Vector2(1, 1), true);
-        ship.AddComponent<FollowMouse>();
-        Add<ShipShooting>(ship,
-            ("_bulletSpeed", 15f),
-            ("_bulletPrefab", bullet),
-            ("_gunOffset", Make("GunLeft", new Vector2(-0.4f, -6.2f), parent: ship.transform).transform),
-            ("_gunOffset2", Make("GunRight", new Vector2(0.4f, -6.2f), parent: ship.transform).transform));
+        Ship(Projectile<BulletBehavior>("Bullet", "_particleEffectPrefab", Effect()));
 
         GameObject pair = Host.Prefab("ObstaclePair");
         pair.tag = "Obstacle";
@@ -124,19 +109,12 @@ public static class Scenes
         Box(pair, new Vector2(4, 1), false);
         pair.AddComponent<Obstacles_Movement>();
 
-        GameObject blackHole = Host.Prefab("BlackHole");
-        blackHole.tag = "BlackHole";
-        blackHole.AddComponent<Rigidbody2D>();
-        blackHole.AddComponent<CircleCollider2D>().isTrigger = true;
-        Add<Obstacles_Movement>(blackHole, ("moveSpeed", 1f));
-        blackHole.AddComponent<BlackHole>();
-
         Add<Obstacles>(Make("ObstacleSpawner", new Vector2(0, 12)),
             ("obstaclePairPrefab", pair),
             ("spawnRate", 0.5f),
             ("minX", -10f),
             ("maxX", 10f),
-            ("blackHole", blackHole));
+            ("blackHole", BlackHole()));
 
         GameObject asteroid = Host.Prefab("Asteroid");
         asteroid.tag = "Obstacle";
@@ -148,13 +126,48 @@ public static class Scenes
             ("spawnInterval", 3f),
             ("asteroidSpawnPoints", new[] { Make("AsteroidPoint", new Vector2(-8, 12)).transform, Make("AsteroidPoint", new Vector2(8, 12)).transform }));
 
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject tile = Make("Background", new Vector2(0, 20 * i));
-            Box(tile, new Vector2(20, 20), false);
-            tile.AddComponent<Rigidbody2D>();
-            Add<Scrolling>(tile, ("scrollSpeed", 2f));
-        }
+        Background(0);
+        Background(20);
+    }
+
+    public static Scrolling Background(float y)
+    {
+        GameObject tile = Make("Background", new Vector2(0, y));
+        Box(tile, new Vector2(20, 20), false);
+        tile.AddComponent<Rigidbody2D>();
+        return Add<Scrolling>(tile, ("scrollSpeed", 2f));
+    }
+
+    public static GameObject Ship(GameObject bullet)
+    {
+        GameObject ship = Make("Ship", new Vector2(0, -7), "Space_Ship");
+        ship.AddComponent<SpriteRenderer>();
+        Box(ship, new Vector2(1, 1), true);
+        ship.AddComponent<FollowMouse>();
+        Add<ShipShooting>(ship,
+            ("_bulletSpeed", 15f),
+            ("_bulletPrefab", bullet),
+            ("_gunOffset", Make("GunLeft", new Vector2(-0.4f, -6.2f), parent: ship.transform).transform),
+            ("_gunOffset2", Make("GunRight", new Vector2(0.4f, -6.2f), parent: ship.transform).transform));
+        return ship;
+    }
+
+    public static GameObject BlackHole()
+    {
+        GameObject blackHole = Host.Prefab("BlackHole");
+        blackHole.tag = "BlackHole";
+        blackHole.AddComponent<Rigidbody2D>();
+        blackHole.AddComponent<CircleCollider2D>().isTrigger = true;
+        Add<Obstacles_Movement>(blackHole, ("moveSpeed", 1f));
+        blackHole.AddComponent<BlackHole>();
+        return blackHole;
+    }
+
+    public static UIManager Hud()
+    {
+        return Add<UIManager>(Make("UI", Vector2.zero),
+            ("characterHealthFillImage", Make("HealthBar", Vector2.zero).AddComponent<Image>()),
+            ("characterPointsFillImage", Make("PointsBar", Vector2.zero).AddComponent<Image>()));
     }
 
     public static GameObject Player(GameObject bullet, GameObject flame, GameObject deathScreen)
@@ -196,6 +209,13 @@ public static class Scenes
         return enemy;
     }
 
+    public static EnemyHealth_Type2 Type2(Vector2 position)
+    {
+        GameObject type2 = Make("EnemyType2", position, "Enemy", EnemyLayer);
+        Box(type2, new Vector2(1, 1), false);
+        return type2.AddComponent<EnemyHealth_Type2>();
+    }
+
     public static GameObject Barrel(GameObject barrel, GameObject effect)
     {
         barrel.tag = "Explosive";
@@ -228,6 +248,13 @@ public static class Scenes
         collider.isTrigger = true;
         Add<T>(projectile, (effectField, effect));
         return projectile;
+    }
+
+    public static GameObject Flame(GameObject effect)
+    {
+        GameObject flame = Projectile<FlameBehaviour>("Flame", "_rocketParticleEffectPrefab", effect);
+        Host.Set(flame.GetComponent<FlameBehaviour>(), "_impulseSource", flame.AddComponent<CinemachineImpulseSource>());
+        return flame;
     }
 
     /// <summary>
