@@ -13,7 +13,9 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.Register();
+        Host.MoveMouse(new Vector2(Screen.width / 2f, Screen.height / 2f));
         Host.LoadScene(args.Length == 1 && args[0] == "Space" ? 1 : 0);
+        Host.Frame();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -24,33 +26,39 @@ public static class Program
 
     private static bool Run(string[] words)
     {
-        float x = 0;
-        float y = 0;
-        bool oneNumber = words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
-        bool twoNumbers = words.Length == 3
-            && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-            && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
-
-        switch (words.Length > 0 ? words[0] : "")
+        if (words.Length == 0)
         {
-            case "move" when twoNumbers:
-                Host.Move(new Vector2(x, y));
+            return false;
+        }
+        float[] numbers = new float[words.Length - 1];
+        for (int i = 1; i < words.Length; i++)
+        {
+            if (!float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i - 1]))
+            {
+                return false;
+            }
+        }
+
+        switch (words[0] + " " + numbers.Length)
+        {
+            case "move 2":
+                Host.Move(new Vector2(numbers[0], numbers[1]));
                 return true;
-            case "mouse" when twoNumbers:
-                Host.MoveMouse(new Vector2(x, y));
+            case "mouse 2":
+                Host.MoveMouse(new Vector2(numbers[0], numbers[1]));
                 return true;
-            case "wait" when oneNumber:
-                Host.Play(x);
+            case "wait 1":
+                Host.Play(numbers[0]);
                 return true;
-            case "click" when words.Length == 1:
+            case "click 0":
                 Host.Click();
                 Host.Frame();
                 return true;
-            case "space" when words.Length == 1:
+            case "space 0":
                 Host.Press(KeyCode.Space);
                 Host.Frame();
                 return true;
-            case "restart" when words.Length == 1:
+            case "restart 0":
                 restart deathScreen = UnityEngine.Object.FindObjectOfType<restart>();
                 if (deathScreen == null)
                 {

@@ -22,7 +22,7 @@ public static class Scenes
     {
         MainCamera();
         GameObject effect = Effect();
-        GameObject bullet = Projectile<BulletBehavior>("Bullet", "_particleEffectPrefab", effect);
+        GameObject bullet = Bullet(effect);
         GameObject flame = Flame(effect);
         GameObject object1 = Pickup("_object1");
         GameObject object2 = Pickup("_object2");
@@ -48,7 +48,7 @@ public static class Scenes
             ("spawnPoints", new[] { Make("BarrelPoint", new Vector2(-6, -3)).transform, Make("BarrelPoint", new Vector2(3, -6)).transform }));
 
         GameObject secondStage = Make("SecondStage", Vector2.zero);
-        List<GameObject> secondEnemies = new List<GameObject>
+        GameObject[] secondEnemies =
         {
             Enemy(new Vector2(9, 5), object1, object2, secondStage.transform),
             Enemy(new Vector2(9, -5), object1, object2, secondStage.transform)
@@ -73,35 +73,16 @@ public static class Scenes
         }
         Object.Instantiate(object2, new Vector2(0, -3), Quaternion.identity);
 
-        Add<StageManager>(Make("StageManager", Vector2.zero),
-            ("stages", new List<StageManager.Stage>
-            {
-                new StageManager.Stage
-                {
-                    stageID = StageManager.StageID.FirstStage,
-                    enemiesToKillToAdvance = 3,
-                    objectsToDestroyOnStageComplete = new List<GameObject> { gate },
-                    stageObject = secondStage,
-                    objectsToDeactivateTemporarily = secondEnemies
-                },
-                new StageManager.Stage
-                {
-                    stageID = StageManager.StageID.SecondStage,
-                    enemiesToKillToAdvance = 2,
-                    objectsToDestroyOnStageComplete = new List<GameObject>(),
-                    objectsToDeactivateTemporarily = new List<GameObject>()
-                }
-            }),
-            ("objectToActivate", exit),
-            ("enemyCountText", Make("EnemyCountText", Vector2.zero).AddComponent<TMP_Text>()));
-
+        StageManager.Stage firstStage = Stage(StageManager.StageID.FirstStage, 3, secondStage, secondEnemies);
+        firstStage.objectsToDestroyOnStageComplete.Add(gate);
+        Stages(exit, firstStage, Stage(StageManager.StageID.SecondStage, 2));
         Hud();
     }
 
     public static void Space()
     {
         MainCamera();
-        Ship(Projectile<BulletBehavior>("Bullet", "_particleEffectPrefab", Effect()));
+        Ship(Bullet(Effect()));
 
         GameObject pair = Host.Prefab("ObstaclePair");
         pair.tag = "Obstacle";
@@ -249,6 +230,28 @@ public static class Scenes
         Add<T>(projectile, (effectField, effect));
         return projectile;
     }
+
+    public static StageManager Stages(GameObject objectToActivate, params StageManager.Stage[] stages)
+    {
+        return Add<StageManager>(Make("StageManager", Vector2.zero),
+            ("stages", new List<StageManager.Stage>(stages)),
+            ("objectToActivate", objectToActivate),
+            ("enemyCountText", Make("EnemyCountText", Vector2.zero).AddComponent<TMP_Text>()));
+    }
+
+    public static StageManager.Stage Stage(StageManager.StageID id, int quota, GameObject stageObject = null, params GameObject[] hidden)
+    {
+        return new StageManager.Stage
+        {
+            stageID = id,
+            enemiesToKillToAdvance = quota,
+            objectsToDestroyOnStageComplete = new List<GameObject>(),
+            stageObject = stageObject,
+            objectsToDeactivateTemporarily = new List<GameObject>(hidden)
+        };
+    }
+
+    public static GameObject Bullet(GameObject effect) => Projectile<BulletBehavior>("Bullet", "_particleEffectPrefab", effect);
 
     public static GameObject Flame(GameObject effect)
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 public class ArenaTests
 {
-    private static GameObject Player() => Scenes.Player(Parts.Bullet(), Scenes.Flame(Scenes.Effect()), null);
+    private static GameObject Player() => Scenes.Player(Scenes.Bullet(Scenes.Effect()), Scenes.Flame(Scenes.Effect()), null);
 
     private static GameObject StillEnemy(Vector2 position)
     {
@@ -170,7 +170,7 @@ public class ArenaTests
             soldier = Player().GetComponent<CharacterBehaviour>();
             enemy = StillEnemy(new Vector2(0, 3));
             enemy.GetComponent<EnemyHealth>().MaxHealth = 20f;
-            stages = Parts.Stages(null, Parts.Stage(StageManager.StageID.SecondStage, 2));
+            stages = Scenes.Stages(null, Scenes.Stage(StageManager.StageID.SecondStage, 2));
             Object.Instantiate(Scenes.Pickup("_object2"), Vector2.zero, Quaternion.identity);
         });
         Host.Frame();
@@ -205,6 +205,26 @@ public class ArenaTests
 
         Assert.InRange(chaser.transform.position.y, 2f, 4f);
         Assert.True(retreater.transform.up.x > 0.9f);
+    }
+
+    [Fact]
+    public void UnawareEnemyWandersWithRandomTurns()
+    {
+        Transform wanderer = null;
+        World.Build(() =>
+        {
+            Player();
+            wanderer = Scenes.Enemy(new Vector2(100, 100), null, null).transform;
+        });
+
+        System.Collections.Generic.HashSet<int> headings = new System.Collections.Generic.HashSet<int>();
+        for (int i = 0; i < 40; i++)
+        {
+            Host.Play(0.5f);
+            headings.Add((int)wanderer.rotation.eulerAngles.z);
+        }
+
+        Assert.True(headings.Count >= 3);
     }
 
     [Fact]
@@ -340,7 +360,7 @@ public class ArenaTests
             far = Scenes.Type2(new Vector2(4, 3));
             otherLayer = Scenes.Type2(new Vector2(-2, 3));
             otherLayer.gameObject.layer = 0;
-            stages = Parts.Stages(null, Parts.Stage(StageManager.StageID.SecondStage, 2));
+            stages = Scenes.Stages(null, Scenes.Stage(StageManager.StageID.SecondStage, 2));
         });
 
         Host.Click();
@@ -393,9 +413,9 @@ public class ArenaTests
             second = new[] { Scenes.Make("E1", Vector2.zero, "Enemy", 0, group.transform), Scenes.Make("E2", Vector2.zero, "Enemy", 0, group.transform) };
             group.SetActive(false);
             stray = Scenes.Make("Stray", Vector2.zero, "Enemy");
-            StageManager.Stage first = Parts.Stage(StageManager.StageID.FirstStage, 1, group, second);
+            StageManager.Stage first = Scenes.Stage(StageManager.StageID.FirstStage, 1, group, second);
             first.objectsToDestroyOnStageComplete.Add(gate);
-            stages = Parts.Stages(exit, first, Parts.Stage(StageManager.StageID.SecondStage, 2));
+            stages = Scenes.Stages(exit, first, Scenes.Stage(StageManager.StageID.SecondStage, 2));
         });
 
         Host.Frame();

@@ -11,7 +11,7 @@ public class SpaceTests
         World.Build(() =>
         {
             Scenes.MainCamera();
-            ship = Scenes.Ship(Parts.Bullet());
+            ship = Scenes.Ship(Scenes.Bullet(Scenes.Effect()));
         });
 
         Host.MoveMouse(new Vector2(600, 100));
@@ -31,7 +31,7 @@ public class SpaceTests
         World.Build(() =>
         {
             Scenes.MainCamera();
-            GameObject bullet = Parts.Bullet();
+            GameObject bullet = Scenes.Bullet(Scenes.Effect());
             bullet.tag = "Bullet";
             Scenes.Ship(bullet);
             Object.Instantiate(Scenes.BlackHole(), new Vector2(-0.4f, 3), Quaternion.identity);
@@ -64,22 +64,7 @@ public class SpaceTests
     }
 
     [Fact]
-    public void TouchingAnObstacleOrABlackHoleDestroysTheShip()
-    {
-        foreach (string tag in new[] { "Obstacle", "BlackHole" })
-        {
-            World.Build(() =>
-            {
-                Scenes.Ship(null);
-                Scenes.Make("Hazard", new Vector2(0, -6), tag).AddComponent<CircleCollider2D>();
-            });
-            Host.Frame();
-            Assert.Null(GameObject.FindGameObjectWithTag("Space_Ship"));
-        }
-    }
-
-    [Fact]
-    public void BlackHoleChasesTheShip()
+    public void BlackHoleChasesTheShipAndTouchingItOrAnObstacleDestroysTheShip()
     {
         GameObject blackHole = null;
         World.Build(() =>
@@ -88,11 +73,20 @@ public class SpaceTests
             blackHole = Object.Instantiate(Scenes.BlackHole(), new Vector2(6, -7), Quaternion.identity);
             Host.Set(blackHole.GetComponent<Obstacles_Movement>(), "moveSpeed", 0f);
         });
-
+        Host.MoveMouse(new Vector2(400, 300));
         Host.Play(1f);
-
         Assert.Equal(-7f, blackHole.transform.position.y, 3);
         Assert.InRange(blackHole.transform.position.x, 1f, 5f);
+        Host.Play(5f);
+        Assert.Null(GameObject.FindGameObjectWithTag("Space_Ship"));
+
+        World.Build(() =>
+        {
+            Scenes.Ship(null);
+            Scenes.Make("Rock", new Vector2(0, -6), "Obstacle").AddComponent<CircleCollider2D>();
+        });
+        Host.Frame();
+        Assert.Null(GameObject.FindGameObjectWithTag("Space_Ship"));
     }
 
     [Fact]

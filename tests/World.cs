@@ -36,28 +36,3 @@ internal static class World
         return log.ToString();
     }
 }
-
-internal static class Parts
-{
-    public static GameObject Bullet() => Scenes.Projectile<BulletBehavior>("Bullet", "_particleEffectPrefab", Scenes.Effect());
-
-    public static StageManager Stages(GameObject objectToActivate, params StageManager.Stage[] stages)
-    {
-        return Scenes.Add<StageManager>(Scenes.Make("StageManager", Vector2.zero),
-            ("stages", new System.Collections.Generic.List<StageManager.Stage>(stages)),
-            ("objectToActivate", objectToActivate),
-            ("enemyCountText", Scenes.Make("Text", Vector2.zero).AddComponent<TMPro.TMP_Text>()));
-    }
-
-    public static StageManager.Stage Stage(StageManager.StageID id, int quota, GameObject stageObject = null, params GameObject[] hidden)
-    {
-        return new StageManager.Stage
-        {
-            stageID = id,
-            enemiesToKillToAdvance = quota,
-            objectsToDestroyOnStageComplete = new System.Collections.Generic.List<GameObject>(),
-            stageObject = stageObject,
-            objectsToDeactivateTemporarily = new System.Collections.Generic.List<GameObject>(hidden)
-        };
-    }
-}

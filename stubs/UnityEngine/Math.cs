@@ -103,7 +103,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector3 v && this == v;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     /// <summary>
@@ -163,19 +162,11 @@ namespace UnityEngine
     {
         private static readonly System.Random _random = new System.Random();
 
-        /// <summary>
-        /// A float in [min, max], both ends included.
-        /// </summary>
+        // Floats include both ends; ints exclude the maximum.
         public static float Range(float min, float max) => min + value * (max - min);
 
-        /// <summary>
-        /// An int in [min, max), the maximum excluded.
-        /// </summary>
         public static int Range(int min, int max) => max > min ? _random.Next(min, max) : min;
 
-        /// <summary>
-        /// A float in [0, 1], both ends included.
-        /// </summary>
         public static float value => _random.Next(0, 16777217) / 16777216f;
     }
 
@@ -186,15 +177,7 @@ namespace UnityEngine
         public float b;
         public float a;
 
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static Color red => new Color(1, 0, 0, 1);
+        public static Color red => new Color { r = 1, a = 1 };
     }
 
     public struct Bounds
