@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => o != null;
-        public override bool Equals(object other) => other is Object o && this == o;
+        public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
