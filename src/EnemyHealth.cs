@@ -14,6 +14,7 @@ public class EnemyHealth : MonoBehaviour
     public float _currentHealth;
     private StageManager stageManager;
     public bool IsStunned { get; private set; }
+    private bool _isDead;
 
     [Header("Random Objects")] [SerializeField]
     private GameObject _object1;
@@ -49,8 +50,11 @@ public class EnemyHealth : MonoBehaviour
     public void FlameDamage(float damage)
     {
         _currentHealth -= damage;
-        if (_currentHealth <= 0)
+        // Destroy waits for the end of the frame, so a second hit in the same frame must not
+        // report the kill again.
+        if (_currentHealth <= 0 && !_isDead)
         {
+            _isDead = true;
             Destroy(gameObject);
             // Notify StageManager
             stageManager.EnemyKilled();

@@ -10,6 +10,7 @@ public class EnemyHealth_Type2 : MonoBehaviour
     
     public float _currentHealth;
     private StageManager stageManager;
+    private bool _isDead;
     private void Start()
     {
         // Find the StageManager in the scene
@@ -23,8 +24,9 @@ public class EnemyHealth_Type2 : MonoBehaviour
     public void ExplosiveDamage(float damage)
     {
         _currentHealth -= damage;
-        if (_currentHealth <= 0)
+        if (_currentHealth <= 0 && !_isDead)
         {
+            _isDead = true;
             Destroy(gameObject);
             // Destroy is deferred to the end of the frame, so reporting after it still runs.
             stageManager.EnemyKilled();

@@ -170,7 +170,7 @@ public class ArenaTests
             soldier = Player().GetComponent<CharacterBehaviour>();
             enemy = StillEnemy(new Vector2(0, 3));
             enemy.GetComponent<EnemyHealth>().MaxHealth = 20f;
-            stages = Scenes.Stages(null, Scenes.Stage(StageManager.StageID.SecondStage, 2));
+            stages = Scenes.Stages(null, Scenes.Stage(StageManager.StageID.SecondStage, 3));
             Object.Instantiate(Scenes.Pickup("_object2"), Vector2.zero, Quaternion.identity);
         });
         Host.Frame();
@@ -183,6 +183,12 @@ public class ArenaTests
 
         Assert.Contains("Camera shake", log);
         Assert.True(enemy == null);
+        Assert.Equal("Enemies Remaining: 2", stages.enemyCountText.text);
+        EnemyHealth twice = StillEnemy(new Vector2(-6, 0)).GetComponent<EnemyHealth>();
+        Host.Frame();
+        twice.FlameDamage(100f);
+        twice.FlameDamage(100f);
+        Host.Frame();
         Assert.Equal("Enemies Remaining: 1", stages.enemyCountText.text);
         Host.Play(9.6f);
         Assert.True(soldier._soldier_type_bullet.activeSelf);
@@ -360,7 +366,7 @@ public class ArenaTests
             far = Scenes.Type2(new Vector2(4, 3));
             otherLayer = Scenes.Type2(new Vector2(-2, 3));
             otherLayer.gameObject.layer = 0;
-            stages = Scenes.Stages(null, Scenes.Stage(StageManager.StageID.SecondStage, 2));
+            stages = Scenes.Stages(null, Scenes.Stage(StageManager.StageID.SecondStage, 3));
         });
 
         Host.Click();
@@ -370,10 +376,14 @@ public class ArenaTests
         Assert.Equal(100f, far._currentHealth);
         Assert.Equal(100f, otherLayer._currentHealth);
         Assert.Null(Object.FindObjectOfType<explosiveBarrel>());
-        Assert.Equal("Enemies Remaining: 1", stages.enemyCountText.text);
+        Assert.Equal("Enemies Remaining: 2", stages.enemyCountText.text);
         Assert.Equal(Vector3.one * 3f, Object.FindObjectOfType<CFX_AutoRotate>().transform.localScale);
         Host.Play(1f);
         Assert.Null(Object.FindObjectOfType<CFX_AutoRotate>());
+        far.ExplosiveDamage(100f);
+        far.ExplosiveDamage(100f);
+        Host.Frame();
+        Assert.Equal("Enemies Remaining: 1", stages.enemyCountText.text);
     }
 
     [Fact]
