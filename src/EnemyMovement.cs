@@ -61,15 +61,15 @@ public class EnemyMovement : MonoBehaviour
             return;
         }
 
-        var hit1 = Physics2D.Raycast(transform.position, transform.right, wallAvoidanceDistance, wallLayer);
-        var hit2 = Physics2D.Raycast(transform.position, -transform.right, wallAvoidanceDistance, wallLayer);
+        var rightHit = Physics2D.Raycast(transform.position, transform.right, wallAvoidanceDistance, wallLayer);
+        var leftHit = Physics2D.Raycast(transform.position, -transform.right, wallAvoidanceDistance, wallLayer);
 
-        if (hit1.collider != null)
+        if (rightHit.collider != null)
         {
             _targetDirection -= (Vector2)transform.up * wallAvoidanceForce;
         }
 
-        if (hit2.collider != null)
+        if (leftHit.collider != null)
         {
             _targetDirection += (Vector2)transform.up * wallAvoidanceForce;
         }
